@@ -72,12 +72,13 @@ public class Globals : MonoBehaviour {
 
 	/// <summary>
 	/// Called right after PlayerScript writes Items.Bomb into the player's cell, so the new bomb is
-	/// the Bomb cell that is not the one already recorded.
+	/// the Bomb cell that is not the one already recorded. It takes the place of that one.
 	/// </summary>
 	public void DrawBombs(){
 		for (int y = 0; y < groundMatrix.GetLength(0); y++){
 			for (int x = 0; x < groundMatrix.GetLength(1); x++){
 				if (groundMatrix[y, x] == Items.Bomb && (y != bombY || x != bombX)){
+					if (bombX != -1 && groundMatrix[bombY, bombX] == Items.Bomb)groundMatrix[bombY, bombX] = Items.Walkable;
 					bombY = y;
 					bombX = x;
 				}

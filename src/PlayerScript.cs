@@ -172,7 +172,7 @@ public class PlayerScript : MonoBehaviour {
 		int tempCounter = (beatCounter + 1) % 4;
 		if (actionIdx < 4){
 			if (!isReadyToFight){
-				pActions[actionIdx] = rand[UnityEngine.Random.Range(0,5)];
+				pActions[actionIdx] = rand[UnityEngine.Random.Range(0,rand.Length)];
 			}
 			actionIdx++;
 			if (actionIdx == 4 && !isReadyToFight){
@@ -209,12 +209,12 @@ public class PlayerScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The player's own cell is cleared first, so a bomb can be left in the cell being vacated and
-	/// the old position does not keep a player value.
+	/// The player's own cell is cleared first, back to the bomb if the bomb lies there, so a bomb
+	/// stays in the cell being vacated and the old position does not keep a player value.
 	/// </summary>
 	private void proceedOutput(int tempCounter){
 		//Update map with no player
-		globals.groundMatrix[yPos, xPos] = Items.Walkable;
+		globals.groundMatrix[yPos, xPos] = (yPos == globals.bombY && xPos == globals.bombX) ? Items.Bomb : Items.Walkable;
 		//put a bomb
 
 		if(pActions[tempCounter] == Actions.bomb){

@@ -12,10 +12,10 @@ public class StartScript : MonoBehaviour {
 	}
 	
 	// Update is called once per frame
-	void FixedUpdate () {
+	void Update () {
 		if (isCreditPressed)
 		{
-			// Credits scroll raises the logo 2 per step until it passes 1020, then puts it back at
+			// Credits scroll raises the logo 2 per frame until it passes 1020, then puts it back at
 			// its starting offset.
 			if (logo.localPosition.y <= 1020)
 			{

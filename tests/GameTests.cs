@@ -182,12 +182,14 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void BombGoesOffFourActionBeatsLaterAndKillsWithinTwoCells () {
+	public void BombStopsShotsThenGoesOffFourActionBeatsLaterAndKillsWithinTwoCells () {
 		string output = Play("DownArrow", ToFight,
-			"G", "W", "W", "D", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "5",
+			"G", "W", "W", "D", "LeftArrow", "LeftArrow", "K", "K", "5",
 			"D", "D", "D", "D", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "5");
 		//Player1 two rows above its bomb. Slots 1 to 3 of the first round, then slot 0 of the second
 		InOrder(output, "Bomb shown", "GrayscaleEffect on", "Blast position (1.0, -3.0, 0.0)", "Player1 sprite DeadSprite", "WinTextP2 shown");
+		//Player2's two shots along the row stop at the bomb that Player1 has left
+		Assert.Equal(2, Count(output, "BulletHit position (1.0, -3.0, 0.0)"));
 		string blast = output.Split('\n').First(line => line.EndsWith("Blast shown"));
 		Assert.Contains(blast.Substring(0, 8) + " Background0 shown", output);
 		GameScript game = Find<GameScript>("Game");
