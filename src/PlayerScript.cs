@@ -169,7 +169,7 @@ public class PlayerScript : MonoBehaviour {
 	/// </summary>
 	private void nextCPUInput(){
 		Actions[] rand = new Actions []{Actions.up, Actions.down, Actions.left, Actions.right, Actions.shoot, Actions.bomb};
-		int tempCounter = (beatCounter + 1) % 4;
+		int slot = (beatCounter + 1) % 4;
 		if (actionIdx < 4){
 			if (!isReadyToFight){
 				pActions[actionIdx] = rand[UnityEngine.Random.Range(0,rand.Length)];
@@ -182,7 +182,7 @@ public class PlayerScript : MonoBehaviour {
 			actionIdx = 0;
 		}
 		if (game.GetComponent<GameScript>().isFightStarted){
-			pActions[tempCounter] = cpuActions[tempCounter];
+			pActions[slot] = cpuActions[slot];
 		}
 	}
 
@@ -199,32 +199,30 @@ public class PlayerScript : MonoBehaviour {
 		if (this.name == "Player1" && game.GetComponent<GameScript>().p1Dead)return;
 		else if (this.name == "Player2" && game.GetComponent<GameScript>().p2Dead)return;
 
-		int tempCounter = (beatCounter + 1) % 4;
-		proceedOutput(tempCounter);
+		proceedOutput((beatCounter + 1) % 4);
 	}
 
 	private void firstOutput(){
-		int tempCounter = 0;
-		proceedOutput(tempCounter);
+		proceedOutput(0);
 	}
 
 	/// <summary>
 	/// The player's own cell is cleared first, back to the bomb if the bomb lies there, so a bomb
 	/// stays in the cell being vacated and the old position does not keep a player value.
 	/// </summary>
-	private void proceedOutput(int tempCounter){
+	private void proceedOutput(int slot){
 		//Update map with no player
 		globals.groundMatrix[yPos, xPos] = (yPos == globals.bombY && xPos == globals.bombX) ? Items.Bomb : Items.Walkable;
 		//put a bomb
 
-		if(pActions[tempCounter] == Actions.bomb){
+		if(pActions[slot] == Actions.bomb){
 			globals.groundMatrix[yPos, xPos] = Items.Bomb;
 			//Draw a bomb on the floor
 			globals.DrawBombs();
 		}
 		// Facing changes even when the step is blocked, so a blocked move still turns the player
 		// for a later shot.
-		if (pActions[tempCounter] == Actions.up){
+		if (pActions[slot] == Actions.up){
 			this.GetComponent<SpriteRenderer>().sprite = playerUp;
 			currentDirection = Actions.up;
 			// Row index grows downward, so up means y - 1. isObstacle treats off-grid cells as
@@ -236,7 +234,7 @@ public class PlayerScript : MonoBehaviour {
 				this.audio.PlayOneShot(BlockSound);
 			}
 			
-		}else if (pActions[tempCounter] == Actions.down){
+		}else if (pActions[slot] == Actions.down){
 			this.GetComponent<SpriteRenderer>().sprite = playerDown;
 			currentDirection = Actions.down;
 			if (!isObstacle(yPos + 1, xPos)){	
@@ -245,7 +243,7 @@ public class PlayerScript : MonoBehaviour {
 			}else{
 				this.audio.PlayOneShot(BlockSound);
 			}
-		}else if (pActions[tempCounter] == Actions.left){
+		}else if (pActions[slot] == Actions.left){
 			this.GetComponent<SpriteRenderer>().sprite = playerLeft;
 			currentDirection = Actions.left;
 			if (!isObstacle(yPos, xPos - 1)){	
@@ -254,7 +252,7 @@ public class PlayerScript : MonoBehaviour {
 			}else{
 				this.audio.PlayOneShot(BlockSound);
 			}
-		}else if (pActions[tempCounter] == Actions.right){
+		}else if (pActions[slot] == Actions.right){
 			this.GetComponent<SpriteRenderer>().sprite = playerRight;
 			currentDirection = Actions.right;
 			if (!isObstacle(yPos, xPos + 1)){	
@@ -280,20 +278,18 @@ public class PlayerScript : MonoBehaviour {
 
 
 		//shoot a bullet
-		if (pActions[tempCounter] == Actions.shoot){
+		if (pActions[slot] == Actions.shoot){
 			//Kill judgement here
 			this.audio.PlayOneShot(ShootSound);
 			// The bullet starts at the shooter's position after this beat's move and travels in
 			// currentDirection.
-			int tempX = xPos;
-			int tempY = yPos;
 			if (this.name == "Player1"){
 				game.GetComponent<KillJudgement>().SetPlayerPos(yPos, xPos, currentDirection);
-				game.GetComponent<KillJudgement>().SetBulletPos(tempY, tempX);
+				game.GetComponent<KillJudgement>().SetBulletPos(yPos, xPos);
 				game.GetComponent<KillJudgement>().doJudge = true;
 			}else if (this.name =="Player2"){
 				game.GetComponent<KillJudgement>().SetPlayerPos2(yPos, xPos, currentDirection);
-				game.GetComponent<KillJudgement>().SetBulletPos2(tempY, tempX);
+				game.GetComponent<KillJudgement>().SetBulletPos2(yPos, xPos);
 				game.GetComponent<KillJudgement>().doJudge2 = true;
 			}
 
